@@ -1,0 +1,54 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts a fresh game: empty scene, no saved data, no listeners.</summary>
+public abstract class GameTest
+{
+    protected GameTest()
+    {
+        EngineHost.NewScene();
+        PlayerPrefs.DeleteAll();
+        Messenger.Cleanup();
+        typeof(SaveManager).GetField("saveManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        CmBillingAndroid.Instance.SetPaysForTest(false);
+        GUIGameManager.isInitMobileSDK = false;
+        LoadingStr.LoadingName = null;
+        UnityEngine.Random.InitState(1);
+    }
+
+    protected static void Frame(int count = 1, float deltaTime = 0.02f)
+    {
+        for (int i = 0; i < count; i++) EngineHost.RunFrame(deltaTime);
+    }
+
+    protected static int ChildCount(GameObject go)
+    {
+        int n = 0;
+        foreach (Transform child in go.transform) n++;
+        return n;
+    }
+
+    protected static GameObject Child(GameObject go, int index)
+    {
+        foreach (Transform child in go.transform)
+        {
+            if (index-- == 0) return child.gameObject;
+        }
+        return null;
+    }
+
+    protected static bool Shown(Component window)
+    {
+        return window.transform.localPosition.x == 0;
+    }
+
+    protected static Equip NewEquip(EquipTypeEnum type, int level, EquipQualityEnum quality)
+    {
+        Equip e = new Equip();
+        e.InitEquip(type, level, quality);
+        return e;
+    }
+}
