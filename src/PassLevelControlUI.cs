@@ -108,9 +108,7 @@ public class PassLevelControlUI : MonoBehaviour {
             PlayerPrefs.SetInt("PassLittleLevel", myScreenData.atLittleLevelIndex);
         }
 
-        // This compares against the saved stage number without checking the chapter, so replaying
-        // a later stage number in an older chapter still raises it.
-        if (myScreenData.atLittleLevelIndex > nowLittleLevel) {
+        if (myScreenData.atBigLevelIndex == nowBigLevel && myScreenData.atLittleLevelIndex > nowLittleLevel) {
             PlayerPrefs.SetInt("PassLittleLevel", myScreenData.atLittleLevelIndex);
         }
 
