@@ -117,7 +117,10 @@ public class BattleTests : GameTest
         Assert.Equal(1, screenData.RetuenLevelUnlockLevel(1, 1));
         Assert.Equal(0, screenData.RetuenLevelUnlockLevel(1, 9));
 
+        AudioClip forest = new AudioClip();
+        EngineHost.AddAsset("Sound/界面背景/森林", forest);
         screenData.InitLevelProperty(1, 1, ScreenRankEnum.KuJing);
+        Assert.Same(forest, screenData.ScreenBackSound);
         Assert.Equal("小飞龙", screenData.AtLevelMonsters[0].Name);
         Assert.Equal("木乃伊胎", screenData.AtLevelBossMonster.Name);
         Assert.Equal(10, screenData.AtLevelBossMonster.HPMultiply);

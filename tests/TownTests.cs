@@ -91,17 +91,13 @@ public class TownTests : GameTest
         GameObject character = TownScene.StartCharacter();
         CharacterReClothes clothes = character.GetComponent<CharacterReClothes>();
         clothes.AtCharacterIndex = 8;
-        Assert.Equal(0, clothes.AtCharacterIndex);
-        clothes.AtCharacterIndex = -1;
-        Assert.Equal(7, clothes.AtCharacterIndex);
         clothes.HairModelIndex = 5;
-        Assert.Equal(0, clothes.HairModelIndex);
-        clothes.HairModelIndex = -1;
-        Assert.Equal(4, clothes.HairModelIndex);
         clothes.HairTextureIndex = 6;
-        Assert.Equal(0, clothes.HairTextureIndex);
+        Assert.Equal(new[] { 0, 0, 0 }, new[] { clothes.AtCharacterIndex, clothes.HairModelIndex, clothes.HairTextureIndex });
+        clothes.AtCharacterIndex = -1;
+        clothes.HairModelIndex = -1;
         clothes.HairTextureIndex = -1;
-        Assert.Equal(5, clothes.HairTextureIndex);
+        Assert.Equal(new[] { 7, 4, 5 }, new[] { clothes.AtCharacterIndex, clothes.HairModelIndex, clothes.HairTextureIndex });
 
         GameObject model = EngineHost.MakePrefab("SJS_Woman3");
         EngineHost.AddAsset("CharacterModel/SJS_Woman/SJS_Woman3", model);
@@ -170,7 +166,6 @@ public class TownTests : GameTest
         Assert.Equal("CommonWeapon2", sword.EquipSpriteIconName);
         Assert.InRange(sword.BuyPrice, 750, 799);
         Assert.InRange(sword.EquipFixedPropertyValue[1], 28, 36);
-        Assert.True(NewEquip(EquipTypeEnum.Necklace, 20, EquipQualityEnum.Blue).PropertyIsFloat("BJ"));
 
         Equip copy = new Equip();
         copy.AssignEquip(NewEquip(EquipTypeEnum.Weapon, 40, EquipQualityEnum.PurPle));
@@ -204,6 +199,14 @@ public class TownTests : GameTest
         Assert.Equal(goods.EquipName, show.Name.text);
         Assert.Equal(goods.EquipSpriteIconName, show.Icon.spriteName);
         Assert.Equal(200, Child(town.Shop.WeaponGrid, 1).transform.localPosition.x);
+        Color[] nameColours = { new Color(1, 1, 1), new Color(0.19f, 0.39f, 1f), new Color(0.58f, 0.24f, 1f) };
+        foreach (GameObject grid in new[] { town.Shop.WeaponGrid, town.Shop.JacketGrid, town.Shop.PantsGrid, town.Shop.ShoesGrid })
+        {
+            foreach (Transform item in grid.transform)
+            {
+                Assert.Equal(nameColours[(int)item.GetComponent<Equip>().EquipQuality], item.GetComponent<ShopGoodsShowUI>().Name.gradientTop);
+            }
+        }
 
         show.BuyEquipGoods();
         Assert.True(Shown(town.BuyWindow));

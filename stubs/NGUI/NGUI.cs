@@ -7,18 +7,20 @@ public class UIWidget : MonoBehaviour
 {
     public Color color = Color.white;
     public int depth;
-    public int width = 100;
-    public int height = 100;
+    [SerializeField]
+    int mWidth = 100;
+    [SerializeField]
+    int mHeight = 100;
 
     public Vector2 localSize
     {
-        get { return new Vector2(width, height); }
+        get { return new Vector2(mWidth, mHeight); }
     }
 
     public void SetDimensions(int w, int h)
     {
-        width = w;
-        height = h;
+        mWidth = w;
+        mHeight = h;
     }
 }
 
@@ -63,7 +65,8 @@ public class UIButton : MonoBehaviour
 /// <summary>Lays its children out in a row, one cell apart, in order.</summary>
 public class UIGrid : MonoBehaviour
 {
-    public float cellWidth = 200f;
+    [SerializeField]
+    float cellWidth = 200f;
 
     public void Reposition()
     {

@@ -127,7 +127,7 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponentInChildren<T>() where T : Component
+        internal T GetComponentInChildren<T>() where T : Component
         {
             if (!activeInHierarchy) return null;
             T mine = GetComponent<T>();
