@@ -8,7 +8,6 @@ public class TownScene
     public CharacterProperty Property;
     public CharacterKnapsack Knapsack;
     public ScreenDataControl ScreenData;
-    public CharacterReClothes ReClothes;
     public KnapsackGoodsCreate Bag;
     public ShopGoodsCreate Shop;
     public EquipFitOutUI FitOut;
@@ -40,7 +39,6 @@ public class TownScene
         town.Property = town.InitCharacter.GetComponent<CharacterProperty>();
         town.Knapsack = town.InitCharacter.GetComponent<CharacterKnapsack>();
         town.ScreenData = town.InitCharacter.GetComponent<ScreenDataControl>();
-        town.ReClothes = town.InitCharacter.GetComponent<CharacterReClothes>();
 
         GameObject camera = new GameObject("Main Camera");
         camera.AddComponent<Camera>();
