@@ -112,9 +112,7 @@ namespace UnityEngine
 
     public enum TouchPhase
     {
-        Began,
         Moved,
-        Stationary,
         Ended,
         Canceled
     }
