@@ -1,5 +1,6 @@
 // The start: does the engine's part for the town scene "GamePrepare", then presses its buttons as
-// a player would, printing after each what the screen's labels show.
+// a player would, printing after each what the screen's labels show; then the battle the map
+// starts, and the way back to town.
 using System;
 using UnityEngine;
 
@@ -15,6 +16,7 @@ public static class Program
         SaveManager.getInstance().relive = 3000;
         SaveManager.getInstance().saveRelive();
         UnityEngine.Random.InitState(2);
+        BattleScene.AddEnemyArt();
 
         town = TownScene.Build();
         Show("进入城镇");
@@ -43,11 +45,25 @@ public static class Program
         Show("第1章 第1关 出发");
 
         // The engine loads the Loading scene, whose loader goes on to the battle.
-        GameObject loading = new GameObject("Loading");
-        loading.AddComponent<Londing>();
-        loading.AddComponent<LoadingControl>();
-        EngineHost.RunFrame(0.02f);
+        BattleScene.Loading();
         Console.WriteLine("Loading 场景之后: " + Application.loadedLevelName);
+        EngineHost.NewScene();
+        BattleScene battle = BattleScene.Build();
+        Console.WriteLine("== 战斗开始");
+        foreach (Transform enemy in battle.Spawner.transform)
+        {
+            EnemyProperty property = enemy.GetComponent<EnemyProperty>();
+            Console.WriteLine("   " + enemy.name + "  LV." + property.Level + "  HP " + property.MaxHp);
+        }
+        Console.WriteLine("   " + battle.BossBar.BossName.text + " " + battle.BossBar.HPLabel.text);
+
+        // A tap on the return-to-town button after the cards; the Loading scene goes on to the town.
+        battle.PassLevel.ReturnTownGa.GetComponent<LoadScreen>().LoadGameScreen();
+        BattleScene.Loading();
+        Console.WriteLine("Loading 场景之后: " + Application.loadedLevelName);
+        EngineHost.NewScene();
+        town = TownScene.Build();
+        Show("返回城镇");
     }
 
     static GameObject FirstChild(GameObject grid)

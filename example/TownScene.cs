@@ -19,7 +19,7 @@ public class TownScene
     public WarningWindowUI Warning;
     public Gold Gold;
 
-    /// <summary>"_InitCharacter" comes from the scene before: its Start has run before the town's.</summary>
+    /// <summary>"_InitCharacter" comes from the scene before, which keeps it: its Start has run before the town's.</summary>
     public static GameObject StartCharacter()
     {
         GameObject character = new GameObject("_InitCharacter");
@@ -35,7 +35,8 @@ public class TownScene
     {
         Application.LoadLevelAsync("GamePrepare");
         TownScene town = new TownScene();
-        town.InitCharacter = StartCharacter();
+        GameObject kept = GameObject.Find("_InitCharacter");
+        town.InitCharacter = kept != null ? kept : StartCharacter();
         town.Property = town.InitCharacter.GetComponent<CharacterProperty>();
         town.Knapsack = town.InitCharacter.GetComponent<CharacterKnapsack>();
         town.ScreenData = town.InitCharacter.GetComponent<ScreenDataControl>();

@@ -54,6 +54,7 @@ public class CharacterProperty : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
+		DontDestroyOnLoad(gameObject);//_InitCharacter在场景切换时保留
 		//注册属性变化的事件
 		Messenger.AddListener<int>("AddGold",AddGold);
 		// Each handler below takes the absolute value, so a negative amount in an event never

@@ -28,9 +28,4 @@ public static class Messenger
 			((Callback<T>)d)(arg1);
 		}
 	}
-
-	//清除所有监听(新游戏开始时)
-	public static void Cleanup(){
-		eventTable.Clear();
-	}
 }

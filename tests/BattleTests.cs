@@ -8,91 +8,32 @@ public class BattleTests : GameTest
     BossHPBarControl bossBar;
     PassLevelControlUI passLevel;
 
-    // The battle scene "Level": the hero's data from the scene before, the boss bar and the stage clear.
+    // The battle scene "Level", entered from stage 1-1: the hero's data from the scene before, the
+    // boss bar, the stage clear and the spawner.
     void BuildLevel()
     {
         GameObject model = EngineHost.MakePrefab("MJK_Man0");
         model.AddComponent<CharacterAutoReClothes>().WeaponPosi = TownScene.Make("Hand", model.transform).transform;
         EngineHost.AddAsset("CharacterModel/MJK_Man/MJK_Man0", model);
         EngineHost.AddAsset("CharacterModel/Weapon/Common/Weapon0", EngineHost.MakePrefab("Weapon0"));
+        BattleScene.AddEnemyArt();
         GameObject character = TownScene.StartCharacter();
-        Application.LoadLevelAsync("Level");
         hero = character.GetComponent<CharacterProperty>();
         screenData = character.GetComponent<ScreenDataControl>();
-
-        bossBar = new GameObject("BossHPUI").AddComponent<BossHPBarControl>();
-        Transform b = bossBar.transform;
-        bossBar.ShowGa = TownScene.Make("Show", b);
-        bossBar.BarColorList = new Color[] { Color.red, Color.green, Color.white, new Color(0, 0, 1) };
-        bossBar.HPBar = Bar("HPBar", b);
-        bossBar.HPBarBack = Bar("HPBarBack", b);
-        bossBar.HPBarBackShade = Bar("HPBarBackShade", b);
-        bossBar.HPBackSprite = TownScene.Make<UISprite>("HPBack", b);
-        bossBar.HPBackSpriteShade = TownScene.Make<UISprite>("HPBackShade", b);
-        bossBar.HPLabel = TownScene.Make<UILabel>("HPLabel", b);
-        bossBar.BossName = TownScene.Make<UILabel>("BossName", b);
-
-        passLevel = new GameObject("ControlScript").AddComponent<PassLevelControlUI>();
-        Transform p = passLevel.transform;
-        passLevel.FanPaiGa = TownScene.Make<UIPlayTween>("FanPai", p).gameObject;
-        passLevel.BoxCollideShadeCommon = TownScene.Make("ShadeCommon", p);
-        passLevel.BoxCollideShadeAdvanced = TownScene.Make("ShadeAdvanced", p);
-        passLevel.BoxCollideShadeCommon.SetActive(false);
-        passLevel.BoxCollideShadeAdvanced.SetActive(false);
-        passLevel.ReturnTownGa = TownScene.Make("ReturnTown", p);
-        passLevel.DefaultCommonPai = TownScene.Make<UIPlayTween>("Common1", p);
-        passLevel.CommonGoodsIcon = new UISprite[4];
-        passLevel.AdvancedGoodsIcon = new UISprite[4];
-        passLevel.CommonGoodsName = new UILabel[4];
-        passLevel.AdvancedGoodsName = new UILabel[4];
-        passLevel.AdvancedGoldLab = new UILabel[4];
-        for (int i = 0; i < 4; i++)
-        {
-            passLevel.CommonGoodsIcon[i] = TownScene.Make<UISprite>("CommonIcon", p);
-            passLevel.AdvancedGoodsIcon[i] = TownScene.Make<UISprite>("AdvancedIcon", p);
-            passLevel.CommonGoodsName[i] = TownScene.Make<UILabel>("CommonName", p);
-            passLevel.AdvancedGoodsName[i] = TownScene.Make<UILabel>("AdvancedName", p);
-            passLevel.AdvancedGoldLab[i] = TownScene.Make<UILabel>("AdvancedGold", p);
-        }
-        passLevel.SurplusTimeLabel = TownScene.Make<UILabel>("SurplusTime", p);
-        passLevel.FanPaiDelayTime = 1;
-        passLevel.SurplusTime = 5;
-        passLevel.SlowSpeedTimeS = 0.45f;
-        Frame();
+        screenData.InitLevelProperty(1, 1, ScreenRankEnum.Common);
+        BattleScene battle = BattleScene.Build();
+        bossBar = battle.BossBar;
+        passLevel = battle.PassLevel;
     }
 
-    static UIProgressBar Bar(string name, Transform parent)
-    {
-        UIProgressBar bar = TownScene.Make<UIProgressBar>(name, parent);
-        bar.foregroundWidget = TownScene.Make<UISprite>("Foreground", bar.transform);
-        return bar;
-    }
-
-    // An enemy as its spawner makes it: a head bar and floating text over it, then InitProperty.
+    // An enemy as its spawner makes it: a monster's model, named, then InitProperty.
     static EnemyProperty Enemy(string name, int level, bool boss)
     {
-        GameObject barPrefab = EngineHost.MakePrefab("HPBar");
-        HPBarUI barUI = barPrefab.AddComponent<HPBarUI>();
-        barUI.bar = Bar("Bar", barPrefab.transform);
-        barUI.barBack = Bar("BarBack", barPrefab.transform);
-        barUI.LaName = TownScene.Make<UILabel>("Name", barPrefab.transform);
-        GameObject enemy = new GameObject(name);
-        EnemyProperty property = enemy.AddComponent<EnemyProperty>();
-        enemy.AddComponent<EnemyAI>();
-        enemy.AddComponent<EnemyAttackControl>();
-        HPTextControl text = TownScene.Make<HPTextControl>("HPText", enemy.transform);
-        text.HDBarGa = barPrefab;
-        text.HDTextGa = TextPrefab();
-        text.CreatePosi = TownScene.Make("Head", enemy.transform).transform;
+        GameObject enemy = (GameObject)Object.Instantiate(Resources.Load("Enemy/MicroMonsters/MicroMonsters0"));
+        enemy.name = name;
+        EnemyProperty property = enemy.GetComponent<EnemyProperty>();
         property.InitProperty(level, 1, 1, 1, boss, ScreenRankEnum.Common);
         return property;
-    }
-
-    static GameObject TextPrefab()
-    {
-        GameObject prefab = EngineHost.MakePrefab("HDText");
-        prefab.AddComponent<HPTextUI>().label = TownScene.Make<UILabel>("Label", prefab.transform);
-        return prefab;
     }
 
     [Fact] // B1
@@ -274,7 +215,7 @@ public class BattleTests : GameTest
         GameObject textHolder = TownScene.Make("HeroText", control.transform);
         textHolder.SetActive(false);
         control.myC_hdTextControl = textHolder.AddComponent<HPTextControl>();
-        control.myC_hdTextControl.HDTextGa = TextPrefab();
+        control.myC_hdTextControl.HDTextGa = BattleScene.TextPrefab();
         control.myC_hdTextControl.CreatePosi = control.transform;
         Frame();
         return control;
@@ -469,5 +410,72 @@ public class BattleTests : GameTest
         passLevel.PassLevel();
         Assert.Equal(3, PlayerPrefs.GetInt("PassBigLevel"));
         Assert.Equal(1, PlayerPrefs.GetInt("PassLittleLevel"));
+    }
+
+    // Stage 1-1 chosen on the map in the town, on the second difficulty, then the Loading scene and the battle.
+    static BattleScene StartStageFromTheMap(TownScene town)
+    {
+        town.Map.OnClickBigLevelA();
+        town.Map.OnClickLittleLevelA();
+        town.Map.UpRankLevel();
+        town.Map.LoadLevel();
+        BattleScene.Loading();
+        Assert.Equal("Level", Application.loadedLevelName);
+        EngineHost.NewScene();
+        return BattleScene.Build();
+    }
+
+    [Fact] // B9
+    public void BattleCreatesTheStageChosenOnTheMap()
+    {
+        BattleScene.AddEnemyArt();
+        TownScene town = TownScene.Build();
+        BattleScene battle = StartStageFromTheMap(town);
+        int made = 0;
+        foreach (MonsterProperty row in town.ScreenData.AtLevelMonsters)
+        {
+            int count = 0;
+            foreach (Transform t in battle.Spawner.transform)
+            {
+                EnemyProperty enemy = t.GetComponent<EnemyProperty>();
+                if (t.name != row.Name) continue;
+                count++;
+                Assert.Equal(row.Level, enemy.Level);
+                Assert.Equal(63, enemy.MaxHp);
+                Assert.Equal(ScreenRankEnum.KuJing, enemy.EnemyRank);
+                Assert.False(enemy.GetComponent<EnemyAI>().IsEnrage);
+                Assert.Equal("1." + row.Name, enemy.hptextC.CreatePosi.FindChild("Bar").GetComponent<HPBarUI>().LaName.text);
+            }
+            Assert.InRange(count, row.CreateSize[0], row.CreateSize[1]);
+            made += count;
+        }
+        Assert.Equal(made + 1, ChildCount(battle.Spawner.gameObject));
+
+        Transform bossModel = battle.Spawner.transform.FindChild("木乃伊胎");
+        EnemyProperty boss = bossModel.GetComponent<EnemyProperty>();
+        Assert.True(boss.IsBoss && boss.GetComponent<EnemyAI>().IsEnrage);
+        Assert.Equal(new Vector3(1.5f, 1.5f, 1), bossModel.localScale);
+        Assert.Equal(630, boss.MaxHp);
+        Assert.Equal(36, boss.ATK);
+        Assert.Equal("Boss：木乃伊胎  LV.1", battle.BossBar.BossName.text);
+        Assert.Equal("X1", battle.BossBar.HPLabel.text);
+    }
+
+    [Fact] // B9
+    public void ReturnToTownFindsTheSameHero()
+    {
+        BattleScene.AddEnemyArt();
+        TownScene town = TownScene.Build();
+        Messenger.Broadcast<int>("AddGold", 1000);
+        BattleScene battle = StartStageFromTheMap(town);
+        battle.PassLevel.ReturnTownGa.GetComponent<LoadScreen>().LoadGameScreen();
+        BattleScene.Loading();
+        Assert.Equal("GamePrepare", Application.loadedLevelName);
+        EngineHost.NewScene();
+        TownScene again = TownScene.Build();
+        Assert.Same(town.Knapsack, again.Knapsack);
+        Messenger.Broadcast<int>("AddGold", 100);
+        Assert.Equal(1100, SaveManager.getInstance().relive);
+        Assert.Equal("金币:1100", again.Gold.goldText.text);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -9,14 +10,20 @@ public abstract class GameTest
 {
     protected GameTest()
     {
-        EngineHost.NewScene();
+        Restart();
         PlayerPrefs.DeleteAll();
-        Messenger.Cleanup();
         typeof(SaveManager).GetField("saveManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         CmBillingAndroid.Instance.SetPaysForTest(false);
         GUIGameManager.isInitMobileSDK = false;
         LoadingStr.LoadingName = null;
         UnityEngine.Random.InitState(1);
+    }
+
+    /// <summary>A fresh start of the game: no scene, no kept objects, no listeners.</summary>
+    protected static void Restart()
+    {
+        EngineHost.Restart();
+        ((IDictionary)typeof(Messenger).GetField("eventTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }
 
     protected static void Frame(int count = 1, float deltaTime = 0.02f)

@@ -16,8 +16,7 @@ public class TownTests : GameTest
     {
         CharacterKnapsack bag = TownScene.StartCharacter().GetComponent<CharacterKnapsack>();
         foreach (Equip e in gear) bag.AddEquip(e);
-        EngineHost.NewScene();
-        Messenger.Cleanup();
+        Restart();
     }
 
     [Fact] // T1
@@ -273,8 +272,7 @@ public class TownTests : GameTest
         Assert.Equal("MP药瓶数量达到最大值", town.Warning.Content.text);
         Assert.Equal(1000, SaveManager.getInstance().relive);
 
-        EngineHost.NewScene();
-        Messenger.Cleanup();
+        Restart();
         town = TownScene.Build();
         Assert.Equal(1, town.Knapsack.GetPropValue(PropEnum.HPPotion));
         Assert.Equal("1", town.Bag.PropLa[(int)PropEnum.HPPotion].text);

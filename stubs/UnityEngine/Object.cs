@@ -58,6 +58,12 @@ namespace UnityEngine
         {
             if (obj != null) EngineHost.DestroyNow(obj);
         }
+
+        /// <summary>Keeps the object, with its children, through EngineHost.NewScene.</summary>
+        public static void DontDestroyOnLoad(Object target)
+        {
+            ((GameObject)target).kept = true;
+        }
     }
 
     public sealed class GameObject : Object
@@ -65,6 +71,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
         internal bool prefab;
+        internal bool kept;
         readonly Transform myTransform;
 
         public GameObject(string name)
