@@ -7,6 +7,7 @@ public class BattleScene
     public BossHPBarControl BossBar;
     public PassLevelControlUI PassLevel;
     public EnemyCreate Spawner;
+    public InfoControl Info;
 
     /// <summary>The monsters' models at their Resources paths, as ScreenDataControl names them.</summary>
     public static void AddEnemyArt()
@@ -98,6 +99,8 @@ public class BattleScene
         passLevel.SurplusTime = 5;
         passLevel.SlowSpeedTimeS = 0.45f;
 
+        battle.Info = new GameObject("Info").AddComponent<InfoControl>();
+        battle.Info.textL = TownScene.Make<UITextList>("List", battle.Info.transform);
         battle.Spawner = new GameObject("EnemyCreate").AddComponent<EnemyCreate>();
         EngineHost.RunFrame(0.02f);
         return battle;

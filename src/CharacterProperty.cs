@@ -163,10 +163,10 @@ public class CharacterProperty : MonoBehaviour {
 	}
 	//添加经验
 	public void AddExp(int val){
+		int oldLevel = C_property.Level;
 		C_property.AddExp(Mathf.Abs(val));
-		// The level-up message goes out only in the "Level" scene and is sent on every gain,
-		// whether or not the level changed.
-		if(Application.loadedLevelName == "Level"){
+		// The level-up message goes out only in the "Level" scene, and only when the level rose.
+		if(Application.loadedLevelName == "Level" && C_property.Level > oldLevel){
 			Messenger.Broadcast<string>("AddInfo","角色升至 "+C_property.Level+"级");
 		}
 	}

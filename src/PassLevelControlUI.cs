@@ -47,11 +47,6 @@ public class PassLevelControlUI : MonoBehaviour {
         myKnapsack = GameObject.Find("_InitCharacter").GetComponent<CharacterKnapsack>();
         myC_property = GameObject.Find("_InitCharacter").GetComponent<CharacterProperty>();
 
-        for (int i = 0; i < AdvancedGoldLab.Length; i++) {
-            // Cost example: level 10 gives 10*150+200 = 1700 gold. It must match TempNeedGold in
-            // FanPaiAdvanced.
-            AdvancedGoldLab[i].text = "消费" + (myC_property.C_property.Level * 150+200).ToString() + "金币";
-        }
         FanPaiGa.SetActive(false);
         ReturnTownGa.SetActive(false);
 	}
@@ -98,6 +93,11 @@ public class PassLevelControlUI : MonoBehaviour {
     /// 用于判断是否通关当前大关卡与小关卡，并且保存数据
     /// </summary>
     public void PassLevel() {
+        for (int i = 0; i < AdvancedGoldLab.Length; i++) {
+            // Cost example: level 10 gives 10*150+200 = 1700 gold. It must match TempNeedGold in
+            // FanPaiAdvanced.
+            AdvancedGoldLab[i].text = "消费" + (myC_property.C_property.Level * 150+200).ToString() + "金币";
+        }
         int nowBigLevel = PlayerPrefs.GetInt("PassBigLevel", 1);
         int nowLittleLevel = PlayerPrefs.GetInt("PassLittleLevel", 0);
 

@@ -7,6 +7,7 @@ public class BattleTests : GameTest
     ScreenDataControl screenData;
     BossHPBarControl bossBar;
     PassLevelControlUI passLevel;
+    UITextList info;
 
     // The battle scene "Level", entered from stage 1-1: the hero's data from the scene before, the
     // boss bar, the stage clear and the spawner.
@@ -24,6 +25,7 @@ public class BattleTests : GameTest
         BattleScene battle = BattleScene.Build();
         bossBar = battle.BossBar;
         passLevel = battle.PassLevel;
+        info = battle.Info.textL;
     }
 
     // An enemy as its spawner makes it: a monster's model, named, then InitProperty.
@@ -128,6 +130,7 @@ public class BattleTests : GameTest
         Frame();
         Assert.True(enemy == null);
         Assert.Equal(20, hero.C_property.CurExp);
+        Assert.DoesNotContain(info.lines, line => line.StartsWith("角色升至"));
         Assert.Equal(0, PlayerPrefs.GetInt("PassLittleLevel", 0));
 
         Assert.Equal("X1", bossBar.HPLabel.text);
@@ -140,6 +143,13 @@ public class BattleTests : GameTest
         Assert.Equal(2, hero.C_property.Level);
         Assert.Equal(142, hero.C_property.CurExp);
         Assert.Equal(1, PlayerPrefs.GetInt("PassLittleLevel", 0));
+        Assert.Single(info.lines, line => line.StartsWith("角色升至"));
+        Assert.Equal("消费500金币", passLevel.AdvancedGoldLab[0].text);
+        Messenger.Broadcast<int>("AddGold", 1000);
+        int gold = SaveManager.getInstance().relive;
+        passLevel.Advanced1();
+        string name = passLevel.AdvancedGoodsName[0].text;
+        Assert.Equal(gold - 500 + (name.StartsWith("金币") ? int.Parse(name.Substring(2)) : 0), SaveManager.getInstance().relive);
     }
 
     [Fact] // B3
@@ -326,7 +336,6 @@ public class BattleTests : GameTest
         SaveManager.getInstance().relive = 300;
         SaveManager.getInstance().saveRelive();
         BuildLevel();
-        Assert.Equal("消费350金币", passLevel.AdvancedGoldLab[0].text);
         Assert.False(passLevel.FanPaiGa.activeSelf);
         screenData.InitLevelProperty(1, 2, ScreenRankEnum.Common);
         passLevel.PassLevel();
