@@ -157,8 +157,9 @@ public class BossHPBarControl : MonoBehaviour
             default: OneInBarHPQuantity = 5000; break;
         }
         // With maxHP 10000 at level 5: 2000 * 1.2 - 300 = 2100 HP per layer. That gives 4 layers
-        // plus about 0.76 of a bar. The result must be positive, or the division below fails.
-        OneInBarHPQuantity = (int)((maxHP / (float)level) * 1.2f) - 300;
+        // plus about 0.76 of a bar. A result that is not positive keeps the value chosen by level.
+        int levelHPQuantity = (int)((maxHP / (float)level) * 1.2f) - 300;
+        if (levelHPQuantity > 0) OneInBarHPQuantity = levelHPQuantity;
         HPLabel.text = "X"+(curHP / OneInBarHPQuantity).ToString();
         HPBar.value = (float)(curHP % OneInBarHPQuantity) / (float)OneInBarHPQuantity;
         HPBarBack.value = HPBar.value;

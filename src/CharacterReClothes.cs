@@ -103,11 +103,11 @@ public class CharacterReClothes : MonoBehaviour {
 		}
 
 		// Whatever the branches above chose is then overridden: the type comes from the saved data
-		// and the hair indexes and weapon are reset.
+		// and the hair indexes are reset; the weapon model follows the worn weapon (none: level 0).
 		AtCharacterType = myProperty.CharacterType;
 		HairModelIndex = 0;
 		HairTextureIndex = 0;
-		UpdateWeaponModel(0,EquipQualityEnum.White);
+		UpdateWeaponModel(myProperty.GetEquip(EquipTypeEnum.Weapon).EquipLevel,myProperty.GetEquip(EquipTypeEnum.Weapon).EquipQuality);
 	}
 	/// <summary>
 	/// 得到当前角色的头发模型

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// A single item of gear. InitEquip fills it randomly from the spreadsheet table by slot, level and
@@ -337,11 +338,12 @@ public class  Equip  : MonoBehaviour
 		//设置条目，Y值
 		switch(EquipQuality){
 			// Stat rows per quality: White starts at row 51, Blue at 71, Purple at 91 (one row per
-			// 5 levels), Orange at 111 (one per 10). For example, Blue level 10 is row 73.
+			// 5 levels), Orange and Red at 111 (one per 10), as for weapons. For example, Blue level
+			// 10 is row 73.
 			case EquipQualityEnum.White: FixedIndexY = EquipLevel/5+51;break;
 			case EquipQualityEnum.Blue: FixedIndexY = EquipLevel/5+71;break;
 			case EquipQualityEnum.PurPle: FixedIndexY = EquipLevel/5+91;break;
-			case EquipQualityEnum.Orange: FixedIndexY = EquipLevel/10+111;break;
+			case EquipQualityEnum.Orange: case EquipQualityEnum.Red: FixedIndexY = EquipLevel/10+111;break;
 		}
 		
 		// The two fixed stats are rolled independently, so the same column may be picked twice.
@@ -359,10 +361,14 @@ public class  Equip  : MonoBehaviour
 			PropertySize = UnityEngine.Random.Range(1,4);
 		}else if(EquipQuality == EquipQualityEnum.Orange){
 			PropertySize = 4;
+		}else if(EquipQuality == EquipQualityEnum.Red){
+			PropertySize = 5;
+		}else{
+			PropertySize = 0;
 		}
 
 
-		// White and Blue leave PropertySize at 0 and get empty arrays.
+		// White and Blue set PropertySize to 0 and get empty arrays.
 		EquipSecondPropertyName = new string[PropertySize];
 		EquipSecondPropertyValue = new float[PropertySize];
 
@@ -440,10 +446,11 @@ public class  Equip  : MonoBehaviour
 		for(;i<str.Length;i++){
 			myStr1 += str[i];
 		}
+		// The table writes decimals with a dot whatever the device's language.
 		if(myStr2 == myStr1)
-			return float.Parse(myStr1);
+			return float.Parse(myStr1, CultureInfo.InvariantCulture);
 		return (myStr2 == myStr1?
-		        float.Parse(myStr1):UnityEngine.Random.Range(float.Parse (myStr2),float.Parse(myStr1)));
+		        float.Parse(myStr1, CultureInfo.InvariantCulture):UnityEngine.Random.Range(float.Parse (myStr2, CultureInfo.InvariantCulture),float.Parse(myStr1, CultureInfo.InvariantCulture)));
 		
 	}
 	/// <summary>

@@ -55,7 +55,7 @@ public class EquipPropertyPanelUI : MonoBehaviour {
 		case EquipQualityEnum.Red: EquipNameColor = new Color(1, 0, 0); break;
 		}
 
-		this.gameObject.transform.localPosition = new Vector3(0, 0, 0);
+		this.gameObject.transform.localPosition = new Vector3(170, 0, 0);
 		EquipName.text = myEquip.EquipName;
 		EquipName.color = EquipNameColor;
 

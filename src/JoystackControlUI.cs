@@ -67,14 +67,14 @@ public class JoystackControlUI : MonoBehaviour {
 	private void JudegAngleMove(){
 		// Atan only returns -90 to 90 degrees, so the sign of y is used below to pick the side.
 		float AtanAngle = Mathf.Atan((transform.localPosition.y - Origin.y)/(transform.localPosition.x - Origin.x));
-		float Angle = AtanAngle * 180/3.14f;
+		float Angle = AtanAngle * 180/Mathf.PI;
 		float masterOrSub = (transform.localPosition - Origin).normalized.y;
 		
 		if(Vector3.Distance(transform.localPosition, Origin) > ActiveMoveDistance){
 			if(masterOrSub >= 0){
-				if(Angle < -67.5f && Angle > -90f || Angle > 67.5 && Angle < 90f){ FiexdMovePosiNorm = new Vector3(0f, 0.8f, 0f); }//向上 
+				if(Angle < -67.5f && Angle >= -90f || Angle > 67.5 && Angle <= 90f){ FiexdMovePosiNorm = new Vector3(0f, 0.8f, 0f); }//向上 
 			}else if(masterOrSub <= 0){ 
-				if(Angle < -67.5f && Angle > -90f || Angle > 67.5 && Angle < 90f){ FiexdMovePosiNorm = new Vector3(0f, -0.8f, 0f); }//向下 
+				if(Angle < -67.5f && Angle >= -90f || Angle > 67.5 && Angle <= 90f){ FiexdMovePosiNorm = new Vector3(0f, -0.8f, 0f); }//向下 
 			}
 			
 			if(masterOrSub >= 0 && Angle < 0 && Angle > -22.5 || masterOrSub <= 0 && Angle > 0 && Angle < 22.5f){ FiexdMovePosiNorm = new Vector3(-1f, 0f, 0f); }//向左

@@ -230,6 +230,7 @@ public class MapControlUI : MonoBehaviour {
                 if (myC_property.C_property.Level >= myScreenData.RetuenLevelUnlockLevel(atOnClickBigLevelIndex, i + 1)) {
                     CombatNewLabel[i].text = string.Empty;
                     CombatIconOn[i].GetComponent<UISprite>().color = new Color(1, 1, 1);
+                    CombatIconOn[i].GetComponent<UIButton>().defaultColor = new Color(1, 1, 1);
                     CombatIconOn[i].SetActive(true);
                 } else {
                     CombatIconOff[i].SetActive(true);

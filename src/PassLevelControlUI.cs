@@ -74,9 +74,8 @@ public class PassLevelControlUI : MonoBehaviour {
             Time.timeScale = TimeScale;
             atSlowSpeedTimeS -= Time.deltaTime;
         }
-        // Only when the slowdown has gone below zero does the flip delay run and time go back to
-        // 1. An exact zero would leave the time scale slowed.
-        if (atSlowSpeedTimeS < 0 && isFanPai) {
+        // Once the slowdown has run out (or was zero) the flip delay runs and time goes back to 1.
+        if (atSlowSpeedTimeS <= 0 && isFanPai) {
             if (atFanPaiDelayTime > 0) {
                 atFanPaiDelayTime -= Time.deltaTime;
             }

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Xml;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Loads the "关卡设计" XML table from Resources and fills in the data for the selected stage.
@@ -90,9 +91,9 @@ public class ScreenDataControl : MonoBehaviour
                                     myProper.ModelScale = InScaleStringReturnVector3(el3.GetAttribute("Scale"));
                                     myProper.Level = int.Parse(el3.GetAttribute("Level"));
                                     myProper.Name = el3.Name;
-                                    myProper.HPMultiply = float.Parse(el3.GetAttribute("HPMultiply"));
-                                    myProper.ATKMultiply = float.Parse(el3.GetAttribute("ATKMultiply"));
-                                    myProper.DEFMultiply = float.Parse(el3.GetAttribute("DEFMultiply"));
+                                    myProper.HPMultiply = float.Parse(el3.GetAttribute("HPMultiply"), CultureInfo.InvariantCulture);
+                                    myProper.ATKMultiply = float.Parse(el3.GetAttribute("ATKMultiply"), CultureInfo.InvariantCulture);
+                                    myProper.DEFMultiply = float.Parse(el3.GetAttribute("DEFMultiply"), CultureInfo.InvariantCulture);
                                     myProper.CreateSize = CreateStrReturnIntArray(el3.GetAttribute("CreateSize"));
                                     AtLevelMonsters.Add(myProper);
                                 }
@@ -106,9 +107,9 @@ public class ScreenDataControl : MonoBehaviour
                                 myProper.ModelScale = InScaleStringReturnVector3(el2.GetAttribute("Scale"));
                                 myProper.Level = int.Parse(el2.GetAttribute("Level"));
                                 myProper.Name = el2.InnerText;
-                                myProper.HPMultiply = float.Parse(el2.GetAttribute("HPMultiply"));
-                                myProper.ATKMultiply = float.Parse(el2.GetAttribute("ATKMultiply"));
-                                myProper.DEFMultiply = float.Parse(el2.GetAttribute("DEFMultiply"));
+                                myProper.HPMultiply = float.Parse(el2.GetAttribute("HPMultiply"), CultureInfo.InvariantCulture);
+                                myProper.ATKMultiply = float.Parse(el2.GetAttribute("ATKMultiply"), CultureInfo.InvariantCulture);
+                                myProper.DEFMultiply = float.Parse(el2.GetAttribute("DEFMultiply"), CultureInfo.InvariantCulture);
                                 myProper.CreateSize = CreateStrReturnIntArray(el2.GetAttribute("CreateSize"));
                                 AtLevelBossMonster = myProper;
                             }
@@ -283,8 +284,8 @@ public class ScreenDataControl : MonoBehaviour
     }
     /// <summary>
     /// Parses "x,y,z": "1.5,1.5,1" gives (1.5, 1.5, 1). Anything after a third comma is ignored. A
-    /// missing part leaves an empty string, which float.Parse rejects. float.Parse follows the
-    /// current culture's decimal separator.
+    /// missing part leaves an empty string, which float.Parse rejects. The decimal separator is a
+    /// dot whatever the device's language.
     /// </summary>
     public Vector3 InScaleStringReturnVector3(string Vstr)
     {
@@ -317,7 +318,7 @@ public class ScreenDataControl : MonoBehaviour
                 Valez += Vstr[index].ToString();
             }
         }
-        retuVec = new Vector3(float.Parse(Valex), float.Parse(Valey), float.Parse(Valez));
+        retuVec = new Vector3(float.Parse(Valex, CultureInfo.InvariantCulture), float.Parse(Valey, CultureInfo.InvariantCulture), float.Parse(Valez, CultureInfo.InvariantCulture));
         return retuVec;
     }
     /// <summary>

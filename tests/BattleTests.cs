@@ -71,6 +71,10 @@ public class BattleTests : GameTest
         Assert.Equal(ScreenRankEnum.KuJing, screenData.Rank);
         Assert.Equal(new Vector3(1.5f, 2, 1), screenData.InScaleStringReturnVector3("1.5,2,1"));
         Assert.Equal(new[] { 3, 15, 2 }, screenData.CreateStrReturnIntArray("3,15,2"));
+
+        OnCommaDecimalDevice(() => screenData.InitLevelProperty(1, 1, ScreenRankEnum.Common));
+        Assert.Equal(1.2f, screenData.AtLevelBossMonster.ATKMultiply);
+        Assert.Equal(new Vector3(1.5f, 1.5f, 1), screenData.AtLevelBossMonster.ModelScale);
     }
 
     [Fact] // B1, B3
@@ -90,6 +94,10 @@ public class BattleTests : GameTest
                 Assert.True(bossBar.OneInBarHPQuantity > 0, boss.Name);
             }
         }
+        // A weak boss: 100 / 1 * 1.2 - 300 is not positive, so the level's 500 a layer stays.
+        bossBar.InitBoosBar(100, 100, "小飞龙", 1);
+        Assert.Equal(500, bossBar.OneInBarHPQuantity);
+        Assert.Equal(0.2f, bossBar.HPBar.value, 4);
     }
 
     [Fact] // B2
@@ -395,9 +403,11 @@ public class BattleTests : GameTest
     {
         BuildLevel();
         screenData.InitLevelProperty(1, 1, ScreenRankEnum.Common);
+        passLevel.SlowSpeedTimeS = 0;
         passLevel.PassLevel();
         Assert.Equal(1, PlayerPrefs.GetInt("PassLittleLevel"));
         DealCards();
+        Assert.Equal(1f, Time.timeScale);
         Frame(7, 1f);
         Assert.Equal(AnimationOrTween.Direction.Forward, passLevel.DefaultCommonPai.lastDirection);
         Assert.NotEqual("", passLevel.CommonGoodsName[0].text);

@@ -52,6 +52,14 @@ public abstract class GameTest
         return window.transform.localPosition.x == 0;
     }
 
+    /// <summary>Runs as on a phone whose language writes decimals with a comma.</summary>
+    protected static void OnCommaDecimalDevice(System.Action run)
+    {
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try { run(); } finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+    }
+
     protected static Equip NewEquip(EquipTypeEnum type, int level, EquipQualityEnum quality)
     {
         Equip e = new Equip();

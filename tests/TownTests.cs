@@ -136,7 +136,7 @@ public class TownTests : GameTest
         string[] words = { "", "上装", "下装", "鞋子", "护腕", "项链" };
         foreach (EquipTypeEnum type in Enum.GetValues(typeof(EquipTypeEnum)))
         {
-            foreach (EquipQualityEnum quality in new[] { EquipQualityEnum.White, EquipQualityEnum.Blue, EquipQualityEnum.PurPle, EquipQualityEnum.Orange })
+            foreach (EquipQualityEnum quality in new[] { EquipQualityEnum.White, EquipQualityEnum.Blue, EquipQualityEnum.PurPle, EquipQualityEnum.Orange, EquipQualityEnum.Red })
             {
                 for (int level = 0; level <= 80; level += 5)
                 {
@@ -165,6 +165,20 @@ public class TownTests : GameTest
         Assert.Equal("CommonWeapon2", sword.EquipSpriteIconName);
         Assert.InRange(sword.BuyPrice, 750, 799);
         Assert.InRange(sword.EquipFixedPropertyValue[1], 28, 36);
+        Equip jacket = NewEquip(EquipTypeEnum.Jacket, 10, EquipQualityEnum.PurPle);
+        jacket.InitEquip(EquipTypeEnum.Jacket, 10, EquipQualityEnum.White);
+        Assert.Empty(jacket.EquipSecondPropertyName);
+        OnCommaDecimalDevice(() =>
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                Equip e = NewEquip(EquipTypeEnum.Weapon, 0, EquipQualityEnum.PurPle);
+                for (int j = 0; j < e.EquipSecondPropertyName.Length; j++)
+                {
+                    if (e.PropertyIsFloat(e.EquipSecondPropertyName[j])) Assert.InRange(e.EquipSecondPropertyValue[j], 0.01f, 0.015f);
+                }
+            }
+        });
 
         Equip copy = new Equip();
         copy.AssignEquip(NewEquip(EquipTypeEnum.Weapon, 40, EquipQualityEnum.PurPle));
@@ -302,8 +316,9 @@ public class TownTests : GameTest
         Assert.True(town.Bag.PropGa[(int)PropEnum.Ticket].activeSelf);
         Assert.False(town.Bag.PropGa[(int)PropEnum.HPPotion].activeSelf);
 
-        Child(town.Bag.PantsGrid, 0).GetComponent<KnapsackGoodsShowUI>().ShowProperty();
-        Assert.True(Shown(town.PropertyPanel));
+        GameObject pants = Child(town.Bag.PantsGrid, 0);
+        pants.GetComponent<KnapsackGoodsShowUI>().ShowProperty();
+        Assert.Equal(pants.transform.position + new Vector3(170, 0, 0), town.PropertyPanel.transform.position);
         Assert.EndsWith("下装", town.PropertyPanel.EquipName.text);
     }
 

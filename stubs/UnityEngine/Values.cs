@@ -146,6 +146,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float PI = (float)Math.PI;
+
         public static int Abs(int value)
         {
             return Math.Abs(value);
