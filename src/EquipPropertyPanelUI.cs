@@ -24,12 +24,12 @@ public class EquipPropertyPanelUI : MonoBehaviour {
 	public AudioClip EquipOutAudio;
 
 	private Equip AtEquip;
-	private EquipFitOutUI myFutIytUI;
+	private EquipFitOutUI myFitOutUI;
 	private CharacterProperty myProperty;
 	private CharacterKnapsack myKnapsack;
 
 	private void Start(){
-		myFutIytUI = GameObject.Find("ControlScript").GetComponent<EquipFitOutUI>();
+		myFitOutUI = GameObject.Find("ControlScript").GetComponent<EquipFitOutUI>();
 		myProperty = GameObject.Find("_InitCharacter").GetComponent<CharacterProperty>();
 		myKnapsack = GameObject.Find("_InitCharacter").GetComponent<CharacterKnapsack>();
 		// An x of 10000 is the hidden position used throughout this class.
@@ -152,11 +152,11 @@ public class EquipPropertyPanelUI : MonoBehaviour {
 				return;
 			}
 			if(SaveManager.getInstance().audioEnabled) Camera.main.audio.PlayOneShot(EquipPutAudio);
-			myFutIytUI.EquipFitOut(AtEquip);
+			myFitOutUI.EquipFitOut(AtEquip);
 			myKnapsack.GetEquipItem(AtEquip.EquipType, AtEquip.EquipID).IsFitOut = true;
 		}else{			
 			if(SaveManager.getInstance().audioEnabled) Camera.main.audio.PlayOneShot(EquipOutAudio);
-			myFutIytUI.EquipUnloadOut(AtEquip);
+			myFitOutUI.EquipUnloadOut(AtEquip);
 		}
 		this.gameObject.transform.localPosition = new Vector3(10000, 0, 0);
 		// Stats change with gear, so the character panel is refreshed after either path.

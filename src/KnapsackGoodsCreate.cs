@@ -15,12 +15,12 @@ public class KnapsackGoodsCreate : MonoBehaviour {
 	public GameObject[] PropGa = new GameObject[System.Enum.GetValues(typeof(PropEnum)).Length];//道具数量
 	public UILabel[] PropLa = new UILabel[System.Enum.GetValues(typeof(PropEnum)).Length];
 	
-	private EquipFitOutUI myFutIytUI;
+	private EquipFitOutUI myFitOutUI;
 	private CharacterKnapsack myKnapsack;
 	
 	private void Start () {
 		myKnapsack = GameObject.Find("_InitCharacter").GetComponent<CharacterKnapsack>();
-		myFutIytUI = GameObject.Find("ControlScript").GetComponent<EquipFitOutUI>();
+		myFitOutUI = GameObject.Find("ControlScript").GetComponent<EquipFitOutUI>();
 
 		//初始化道具UI
 		UpdatePropUI();
@@ -83,7 +83,7 @@ public class KnapsackGoodsCreate : MonoBehaviour {
 			System.Collections.Generic.List<Equip> AtEquipList = myKnapsack.GetEquipList((EquipTypeEnum)i);
 			for(int j = 0 ;j < AtEquipList.Count ; j ++){
 				GameObject ga = CreateKnapsackEquipItem(AtEquipList[j]);
-				if(AtEquipList[j].IsFitOut)myFutIytUI.EquipFitOut(ga.GetComponent<Equip>());
+				if(AtEquipList[j].IsFitOut)myFitOutUI.EquipFitOut(ga.GetComponent<Equip>());
 			}
 		}
 	}
