@@ -41,17 +41,16 @@ public class EnemyMoveAttack : MonoBehaviour
                 //From equipment(Weapon) protection during gameplay 
                 int reduceHP = (int)(myEnemyProperty.ATK - myControl.myC_property.C_property.GetSecondPropertyValue(SecondPropertyEnum.FYL) / 3f);
                 reduceHP = (int)(reduceHP * hurtPercent);
-                //blood_glu
-                float reduceHPblood_glu = 0;
-                //critical 
-                float reduceHPcritical = 0;
+                //critical
+                float criticalChance = 0;
+                //hit
+                float hitChance = 0;
                 //Dodge
                 float dodge = myControl.myC_property.C_property.GetSecondPropertyValue(SecondPropertyEnum.HB);
 
-                ReduceHPStruct myReduceHP = new ReduceHPStruct();
                 // Critical and hit chances are passed as zero here, so those rolls pass only on a
                 // roll of exactly 0. In practice the result is a dodge or plain damage.
-                myReduceHP = numerationTwicReduceHP(reduceHP, reduceHPblood_glu, reduceHPcritical, dodge);
+                ReduceHPStruct myReduceHP = numerationTwicReduceHP(reduceHP, criticalChance, hitChance, dodge);
                 myControl.ReduceHP(myReduceHP.reduceHP);
                 // The floating text is the effect name plus "-N". When damage is 0, as on a dodge,
                 // no number is shown.
