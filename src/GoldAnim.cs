@@ -3,23 +3,23 @@ using UnityEngine;
 public class GoldAnim : MonoBehaviour {
 
 	void Start () {		 
-		temp=new Color(goldText.color.r,goldText.color.g,goldText.color.b,goldText.color.a);
-		temp1=new Color(1,0,0,1);
+		startColor=goldText.color;
+		flashColor=Color.red;
 	}
 	
 	public UILabel goldText;
 	
-	private Color temp;
+	private Color startColor;
 	
-	private Color temp1;
+	private Color flashColor;
 	
 	public void  setColour()
 	{
-		 goldText.color=temp1;
+		 goldText.color=flashColor;
 	}
 	
 	public void  ReductionColor()
 	{
-		goldText.color=temp;
+		goldText.color=startColor;
 	}
 }
