@@ -143,19 +143,19 @@ public class  Equip  : MonoBehaviour
 
 		// Non-weapon icons look like "20_3" (level_slot). Orange ones add a letter, one per 10
 		// levels: level 20 gives "20_B3".
-		if(EquipType!=0 && EquipQuality!= EquipQualityEnum.Orange){
+		if(EquipType!=EquipTypeEnum.Weapon && EquipQuality!= EquipQualityEnum.Orange){
 			EquipSpriteIconName = EquipLevel.ToString()+"_"+(int)EquipType;
 		}
 
-		if(EquipType!=0 && EquipQuality == EquipQualityEnum.Orange){
+		if(EquipType!=EquipTypeEnum.Weapon && EquipQuality == EquipQualityEnum.Orange){
 			EquipSpriteIconName = EquipLevel.ToString()+"_"+(char)(EquipLevel/10-1+(int)'A')+(int)EquipType;
 		}
 
-		if(EquipType==0 && EquipQuality!= EquipQualityEnum.Orange){
+		if(EquipType==EquipTypeEnum.Weapon && EquipQuality!= EquipQualityEnum.Orange){
 			EquipSpriteIconName = "CommonWeapon"+EquipLevel/5;
 		}
 
-		if(EquipType==0 && EquipQuality== EquipQualityEnum.Orange){
+		if(EquipType==EquipTypeEnum.Weapon && EquipQuality== EquipQualityEnum.Orange){
 			EquipSpriteIconName = "OrangeWeapon"+EquipLevel/10;
 		}
 

@@ -168,7 +168,7 @@ public class MapControlUI : MonoBehaviour {
         // The difficulty runs 0 to 3 and is clamped at the ends instead of wrapping. myRank is
         // kept between windows, so the last choice carries over.
         myRank += 1;
-        if ((int)myRank > 3) {
+        if (myRank > ScreenRankEnum.SenYu) {
             myRank = ScreenRankEnum.SenYu;
         }
         UpdateLoadLevelWindowUI();
@@ -178,7 +178,7 @@ public class MapControlUI : MonoBehaviour {
     /// </summary>
     public void DownRankLevel() {
         myRank -= 1;
-        if ((int)myRank < 0) {
+        if (myRank < ScreenRankEnum.Common) {
             myRank = ScreenRankEnum.Common;
         }
         UpdateLoadLevelWindowUI();
