@@ -86,12 +86,12 @@ public class CharacterPanelUI : MonoBehaviour {
 	/// Formats one secondary stat by its name, e.g. BJ at 0.125 becomes "12.50%" and GJL at 87.6
 	/// becomes "88".
 	/// </summary>
-	private string TransitionStr(string P_name, float ValueStr){
+	private string TransitionStr(string P_name, float PropertyValue){
 		string OutStr = string.Empty;
 		bool isFloat = PropertyIsFloat(P_name.ToString());
 		// Rate stats are stored as fractions of one, so they are scaled by 100 before printing.
-		ValueStr *= isFloat ? 100 : 1;
-		OutStr += ValueStr.ToString(isFloat ? "f2" : "f0");
+		PropertyValue *= isFloat ? 100 : 1;
+		OutStr += PropertyValue.ToString(isFloat ? "f2" : "f0");
 		if(isFloat)OutStr += "%";
 		return OutStr;
 	}

@@ -432,25 +432,25 @@ public class  Equip  : MonoBehaviour
 	/// </summary>
 	private float TweenMaxMinProperty(string str){
 		
-		string myStr1 = string.Empty;
-		string myStr2 = string.Empty;
+		string maxStr = string.Empty;
+		string minStr = string.Empty;
 		int i = 0;
 		for(;i<str.Length && str[i] != '~';i++){
-			myStr2 += str[i];
+			minStr += str[i];
 		}
 		// With no '~', both halves take the whole string, so the value is returned as is.
 		if( i == str.Length){
-			myStr1 = myStr2;
+			maxStr = minStr;
 		}
 		i++;
 		for(;i<str.Length;i++){
-			myStr1 += str[i];
+			maxStr += str[i];
 		}
 		// The table writes decimals with a dot whatever the device's language.
-		if(myStr2 == myStr1)
-			return float.Parse(myStr1, CultureInfo.InvariantCulture);
-		return (myStr2 == myStr1?
-		        float.Parse(myStr1, CultureInfo.InvariantCulture):UnityEngine.Random.Range(float.Parse (myStr2, CultureInfo.InvariantCulture),float.Parse(myStr1, CultureInfo.InvariantCulture)));
+		if(minStr == maxStr)
+			return float.Parse(maxStr, CultureInfo.InvariantCulture);
+		return (minStr == maxStr?
+		        float.Parse(maxStr, CultureInfo.InvariantCulture):UnityEngine.Random.Range(float.Parse (minStr, CultureInfo.InvariantCulture),float.Parse(maxStr, CultureInfo.InvariantCulture)));
 		
 	}
 	/// <summary>

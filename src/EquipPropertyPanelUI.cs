@@ -82,10 +82,10 @@ public class EquipPropertyPanelUI : MonoBehaviour {
 		FixedPropertyValue.color = EquipNameColor;
 		for(int i = 0 ;i < myEquip.EquipFixedPropertyName.Length ; i ++){
 			FixedPropertyValue.text += myEquip.ConvertPropertyName(myEquip.EquipFixedPropertyName[i]) + "：";
-			float ValueStr = myEquip.EquipFixedPropertyValue[i];
+			float PropertyValue = myEquip.EquipFixedPropertyValue[i];
 			bool isFloat = myEquip.PropertyIsFloat(myEquip.EquipFixedPropertyName[i].ToString());
-			ValueStr *= isFloat ? 100 : 1;
-			FixedPropertyValue.text += ValueStr.ToString(isFloat ? "f2" : "f0");
+			PropertyValue *= isFloat ? 100 : 1;
+			FixedPropertyValue.text += PropertyValue.ToString(isFloat ? "f2" : "f0");
 			if(isFloat)FixedPropertyValue.text += "%";
 			// No line break after the last entry, so the label has no trailing blank line.
 			if(i != myEquip.EquipFixedPropertyName.Length - 1)FixedPropertyValue.text += '\n';
@@ -100,10 +100,10 @@ public class EquipPropertyPanelUI : MonoBehaviour {
 			int i = 0;
 			for(i = 0 ;i < myEquip.EquipSecondPropertyName.Length ; i ++){
 				SecondPropertyValue.text += myEquip.ConvertPropertyName(myEquip.EquipSecondPropertyName[i]) + "：";
-				float ValueStr = myEquip.EquipSecondPropertyValue[i];
+				float PropertyValue = myEquip.EquipSecondPropertyValue[i];
 				bool isFloat = myEquip.PropertyIsFloat(myEquip.EquipSecondPropertyName[i].ToString());
-				ValueStr *= isFloat ? 100 : 1;
-				SecondPropertyValue.text += ValueStr.ToString(isFloat ? "f2" : "f0");
+				PropertyValue *= isFloat ? 100 : 1;
+				SecondPropertyValue.text += PropertyValue.ToString(isFloat ? "f2" : "f0");
 				if(isFloat)SecondPropertyValue.text += "%";
 				if(i != myEquip.EquipSecondPropertyName.Length - 1)SecondPropertyValue.text += '\n';
 			}

@@ -68,21 +68,21 @@ public class JoystackControlUI : MonoBehaviour {
 		// Atan only returns -90 to 90 degrees, so the sign of y is used below to pick the side.
 		float AtanAngle = Mathf.Atan((transform.localPosition.y - Origin.y)/(transform.localPosition.x - Origin.x));
 		float Angle = AtanAngle * 180/Mathf.PI;
-		float masterOrSub = (transform.localPosition - Origin).normalized.y;
+		float upOrDown = (transform.localPosition - Origin).normalized.y;
 		
 		if(Vector3.Distance(transform.localPosition, Origin) > ActiveMoveDistance){
-			if(masterOrSub >= 0){
+			if(upOrDown >= 0){
 				if(Angle < -67.5f && Angle >= -90f || Angle > 67.5 && Angle <= 90f){ FiexdMovePosiNorm = new Vector3(0f, 0.8f, 0f); }//向上 
-			}else if(masterOrSub <= 0){ 
+			}else if(upOrDown <= 0){ 
 				if(Angle < -67.5f && Angle >= -90f || Angle > 67.5 && Angle <= 90f){ FiexdMovePosiNorm = new Vector3(0f, -0.8f, 0f); }//向下 
 			}
 			
-			if(masterOrSub >= 0 && Angle < 0 && Angle > -22.5 || masterOrSub <= 0 && Angle > 0 && Angle < 22.5f){ FiexdMovePosiNorm = new Vector3(-1f, 0f, 0f); }//向左
-			else if(masterOrSub >= 0 && Angle < 22.5 && Angle > 0f || masterOrSub <= 0 && Angle > -22.5f && Angle < 0){ FiexdMovePosiNorm = new Vector3(1f, 0f, 0f); }//向右
-			else if(masterOrSub > 0 && Angle < -22.5 && Angle > -67.5){ FiexdMovePosiNorm = new Vector3(-0.65f, 0.65f, 0f); }//向左上
-			else if(masterOrSub > 0 && Angle < 67.5 && Angle > 22.5){ FiexdMovePosiNorm = new Vector3(0.65f, 0.65f, 0f); }//向右上
-			else if(masterOrSub < 0 && Angle < 67.5 && Angle > 22.5){ FiexdMovePosiNorm = new Vector3(-0.65f, -0.65f, 0f); }//向左下
-			else if(masterOrSub < 0 && Angle < -22.5 && Angle > -67.5){ FiexdMovePosiNorm = new Vector3(0.65f, -0.65f, 0f); }//向右下
+			if(upOrDown >= 0 && Angle < 0 && Angle > -22.5 || upOrDown <= 0 && Angle > 0 && Angle < 22.5f){ FiexdMovePosiNorm = new Vector3(-1f, 0f, 0f); }//向左
+			else if(upOrDown >= 0 && Angle < 22.5 && Angle > 0f || upOrDown <= 0 && Angle > -22.5f && Angle < 0){ FiexdMovePosiNorm = new Vector3(1f, 0f, 0f); }//向右
+			else if(upOrDown > 0 && Angle < -22.5 && Angle > -67.5){ FiexdMovePosiNorm = new Vector3(-0.65f, 0.65f, 0f); }//向左上
+			else if(upOrDown > 0 && Angle < 67.5 && Angle > 22.5){ FiexdMovePosiNorm = new Vector3(0.65f, 0.65f, 0f); }//向右上
+			else if(upOrDown < 0 && Angle < 67.5 && Angle > 22.5){ FiexdMovePosiNorm = new Vector3(-0.65f, -0.65f, 0f); }//向左下
+			else if(upOrDown < 0 && Angle < -22.5 && Angle > -67.5){ FiexdMovePosiNorm = new Vector3(0.65f, -0.65f, 0f); }//向右下
 		}else{
 			FiexdMovePosiNorm = Vector3.zero;
 		}
