@@ -88,7 +88,7 @@ public class CharacterPanelUI : MonoBehaviour {
 	/// </summary>
 	private string TransitionStr(string P_name, float PropertyValue){
 		string OutStr = string.Empty;
-		bool isFloat = PropertyIsFloat(P_name.ToString());
+		bool isFloat = PropertyIsFloat(P_name);
 		// Rate stats are stored as fractions of one, so they are scaled by 100 before printing.
 		PropertyValue *= isFloat ? 100 : 1;
 		OutStr += PropertyValue.ToString(isFloat ? "f2" : "f0");

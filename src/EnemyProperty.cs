@@ -117,7 +117,7 @@ public class EnemyProperty : MonoBehaviour
         // gives 52.5, which truncates to 52 before the multipliers.
         maxHp = (int)(((float)level * (float)level * 2.5f + level * 150 - 100) * HPMultiply * RankHPMultiply[(int)myRank]);
         curHp = maxHp;
-        atk = (int)(level * 30 * ((float)ATKMultiply) * RankATKMultiply[(int)myRank]);
+        atk = (int)(level * 30 * ATKMultiply * RankATKMultiply[(int)myRank]);
         def = (int)(((float)level * (float)level + level * 25) * DEFMultiply * RankDEFMultiply[(int)myRank]);
         // Bosses give 11 times the experience. Level 10 gives (20 + 20) = 40, or 440 for a boss,
         // before the rank factor.

@@ -83,7 +83,7 @@ public class EquipPropertyPanelUI : MonoBehaviour {
 		for(int i = 0 ;i < myEquip.EquipFixedPropertyName.Length ; i ++){
 			FixedPropertyValue.text += myEquip.ConvertPropertyName(myEquip.EquipFixedPropertyName[i]) + "：";
 			float PropertyValue = myEquip.EquipFixedPropertyValue[i];
-			bool isFloat = myEquip.PropertyIsFloat(myEquip.EquipFixedPropertyName[i].ToString());
+			bool isFloat = myEquip.PropertyIsFloat(myEquip.EquipFixedPropertyName[i]);
 			PropertyValue *= isFloat ? 100 : 1;
 			FixedPropertyValue.text += PropertyValue.ToString(isFloat ? "f2" : "f0");
 			if(isFloat)FixedPropertyValue.text += "%";
@@ -101,7 +101,7 @@ public class EquipPropertyPanelUI : MonoBehaviour {
 			for(i = 0 ;i < myEquip.EquipSecondPropertyName.Length ; i ++){
 				SecondPropertyValue.text += myEquip.ConvertPropertyName(myEquip.EquipSecondPropertyName[i]) + "：";
 				float PropertyValue = myEquip.EquipSecondPropertyValue[i];
-				bool isFloat = myEquip.PropertyIsFloat(myEquip.EquipSecondPropertyName[i].ToString());
+				bool isFloat = myEquip.PropertyIsFloat(myEquip.EquipSecondPropertyName[i]);
 				PropertyValue *= isFloat ? 100 : 1;
 				SecondPropertyValue.text += PropertyValue.ToString(isFloat ? "f2" : "f0");
 				if(isFloat)SecondPropertyValue.text += "%";

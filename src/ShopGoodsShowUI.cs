@@ -23,7 +23,7 @@ public class ShopGoodsShowUI : MonoBehaviour {
         Icon.spriteName = myEquip.EquipSpriteIconName;
         Lv.text = "LV " + myEquip.EquipLevel.ToString();
         Gold.text = "金币： " + myEquip.BuyPrice.ToString();
-        Name.text = myEquip.EquipName.ToString();
+        Name.text = myEquip.EquipName;
         // The top and bottom of the gradient are set alike, so the name is one flat colour. Other
         // qualities keep the label's own colours.
         if (myEquip.EquipQuality == EquipQualityEnum.White) {
