@@ -180,8 +180,7 @@ public class CharacterProperty : MonoBehaviour {
 			return CharacterEquip[(int)myType];
 		else
 		{
-			Equip myequip = new Equip();
-			return myequip;
+			return new Equip();
 		}
 	}
 	/// <summary>

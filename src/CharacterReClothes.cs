@@ -114,7 +114,6 @@ public class CharacterReClothes : MonoBehaviour {
 	/// </summary>
 	/// <returns>The hair mesh.</returns>
 	public Mesh GetHairMesh(){
-		Mesh myHairMesh=null;
 		string prefabName = "CharacterModel/";
 		switch(AtCharacterType){
 		case AtCharacterTypeEnum.MJK_Man:
@@ -134,8 +133,7 @@ public class CharacterReClothes : MonoBehaviour {
 		// Builds a Resources path like "CharacterModel/SJS_Woman/HairModel/HairModel2"; the prefab
 		// must carry a MeshPrefab component.
 		GameObject HairPrefab = Resources.Load(prefabName, typeof(GameObject)) as GameObject;
-		myHairMesh = HairPrefab.GetComponent<MeshPrefab>().mesh;
-		return myHairMesh;
+		return HairPrefab.GetComponent<MeshPrefab>().mesh;
 	}
 	/// <summary>
 	/// 得到当前角色头发的纹理
@@ -159,8 +157,7 @@ public class CharacterReClothes : MonoBehaviour {
 			break;
 		}
 		
-		Texture2D myTexture = Resources.Load(prefabName, typeof(Texture2D)) as Texture2D;
-		return myTexture;
+		return Resources.Load(prefabName, typeof(Texture2D)) as Texture2D;
 	}
 
 	/// <summary>

@@ -246,7 +246,6 @@ public class  Equip  : MonoBehaviour
 				// fixed stat name.
 				int tempIndex = UnityEngine.Random.Range(SecondPropertyIndexXBegin,SecondPropertyIndexXEnd+1); 
 			    string tempPropertyName = string.Empty;
-				float  tempPropertyValue = 0;
 
 				if(tempIndex == SecondPropertyIndexXBegin){
 					tempPropertyName = SecondPropertyEnum.GJL.ToString();
@@ -264,10 +263,8 @@ public class  Equip  : MonoBehaviour
 					tempPropertyName = SecondPropertyEnum.MZ.ToString();
 				}
 
-				tempPropertyValue = TweenMaxMinProperty(ExcelRead.ReadExcel(tempIndex,FixedIndexY));
-				
 				EquipSecondPropertyName[i] = tempPropertyName;
-				EquipSecondPropertyValue[i] = tempPropertyValue;
+				EquipSecondPropertyValue[i] = TweenMaxMinProperty(ExcelRead.ReadExcel(tempIndex,FixedIndexY));
 				
 			}
 		}

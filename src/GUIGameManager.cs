@@ -388,7 +388,6 @@ public class GUIGameManager : MonoBehaviour
         //0|2;支付失败
         //0|1;支付成功
         //0|3；订阅成功
-        TextMesh showText = null;
         string[] reStr = null;
         reStr = result.Split(('|'));
         if ("1".Trim().Equals(("" + reStr[1]).Trim()) || "2".Trim().Equals(("" + reStr[1]).Trim()))
@@ -459,10 +458,6 @@ public class GUIGameManager : MonoBehaviour
                 restr[i] = null;
             }
             restr = null;
-        }
-        if (showText != null)
-        {
-            showText = null;
         }
 
     }

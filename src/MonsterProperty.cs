@@ -20,7 +20,6 @@ public struct MonsterProperty
         ModelScale = scale;
         Level = level;
         Name = name;
-        CreateSize = new int[createSize.Length];
         // CreateSize keeps the caller's array itself, so later changes to that array show through
         // here.
         CreateSize = createSize;

@@ -175,7 +175,6 @@ public class ScreenDataControl : MonoBehaviour
     public int RetuenLevelUnlockLevel(int BigLevelIndex, int LittleLevelIndex)
     {
         XmlNodeList nodeList = xmlDoc.SelectSingleNode("关卡设计").ChildNodes;
-        int retu = 0;
         foreach (XmlElement el in nodeList)
         {
             if (el.Name == ("第" + BigLevelIndex.ToString() + "关"))
@@ -195,14 +194,13 @@ public class ScreenDataControl : MonoBehaviour
                 }
             }
         }
-        return retu;
+        return 0;
     }
     /// <summary>
     /// The name must match a case exactly. An unlisted name is loaded from the bare "Enemy/" path.
     /// </summary>
     public GameObject InMonsterNameReturnGameObject(string name)
     {
-        GameObject retuGa = null;
         string path = "Enemy/";
         switch (name)
         {
@@ -279,8 +277,7 @@ public class ScreenDataControl : MonoBehaviour
                 path += "MonsterBaseTeam/MonsterBaseTeam11";
                 break;
         }
-        retuGa = Resources.Load(path, typeof(GameObject)) as GameObject;
-        return retuGa;
+        return Resources.Load(path, typeof(GameObject)) as GameObject;
     }
     /// <summary>
     /// Parses "x,y,z": "1.5,1.5,1" gives (1.5, 1.5, 1). Anything after a third comma is ignored. A
@@ -289,7 +286,6 @@ public class ScreenDataControl : MonoBehaviour
     /// </summary>
     public Vector3 InScaleStringReturnVector3(string Vstr)
     {
-        Vector3 retuVec = new Vector3();
         string Valex = string.Empty;
         string Valey = string.Empty;
         string Valez = string.Empty;
@@ -318,8 +314,7 @@ public class ScreenDataControl : MonoBehaviour
                 Valez += Vstr[index].ToString();
             }
         }
-        retuVec = new Vector3(float.Parse(Valex, CultureInfo.InvariantCulture), float.Parse(Valey, CultureInfo.InvariantCulture), float.Parse(Valez, CultureInfo.InvariantCulture));
-        return retuVec;
+        return new Vector3(float.Parse(Valex, CultureInfo.InvariantCulture), float.Parse(Valey, CultureInfo.InvariantCulture), float.Parse(Valez, CultureInfo.InvariantCulture));
     }
     /// <summary>
     /// Comma-separated integers: "3,5,2" gives [3, 5, 2]. The last character is added before
