@@ -38,7 +38,7 @@ public class BattleTests : GameTest
         return property;
     }
 
-    [Fact] // B1
+    [Fact]
     public void StageTableLoadsEveryStage()
     {
         BuildLevel();
@@ -77,7 +77,7 @@ public class BattleTests : GameTest
         Assert.Equal(new Vector3(1.5f, 1.5f, 1), screenData.AtLevelBossMonster.ModelScale);
     }
 
-    [Fact] // B1, B3
+    [Fact]
     public void EveryBossBarHasAPositiveLayer()
     {
         BuildLevel();
@@ -100,7 +100,7 @@ public class BattleTests : GameTest
         Assert.Equal(0.2f, bossBar.HPBar.value, 4);
     }
 
-    [Fact] // B2
+    [Fact]
     public void EnemyStatsFollowLevelStageAndDifficulty()
     {
         BuildLevel();
@@ -120,7 +120,7 @@ public class BattleTests : GameTest
         Assert.True(boss.GetComponent<EnemyAI>().IsEnrage);
     }
 
-    [Fact] // B2
+    [Fact]
     public void DyingEnemyGivesExperienceAndADyingBossClearsTheStage()
     {
         BuildLevel();
@@ -160,7 +160,7 @@ public class BattleTests : GameTest
         Assert.Equal(gold - 500 + (name.StartsWith("金币") ? int.Parse(name.Substring(2)) : 0), SaveManager.getInstance().relive);
     }
 
-    [Fact] // B3
+    [Fact]
     public void BossBarLayersColoursAndLaggingBack()
     {
         BuildLevel();
@@ -193,7 +193,7 @@ public class BattleTests : GameTest
         Assert.False(bossBar.HPBar.foregroundWidget.gameObject.activeSelf);
     }
 
-    [Fact] // B4
+    [Fact]
     public void EnemyBarFollowsFacingAndHealthAndShowsDamageText()
     {
         BuildLevel();
@@ -248,7 +248,7 @@ public class BattleTests : GameTest
         return shot;
     }
 
-    [Fact] // B5, T3
+    [Fact]
     public void EnemyShotHurtsTheSpawnedHero()
     {
         BuildLevel();
@@ -280,7 +280,7 @@ public class BattleTests : GameTest
         Assert.Equal(Color.white, dodge.label.color);
     }
 
-    [Fact] // B6
+    [Fact]
     public void ParticleStaysWhereItWasPlaced()
     {
         GameObject target = new GameObject("Target");
@@ -295,7 +295,7 @@ public class BattleTests : GameTest
         Assert.Equal(new Vector3(0, 0, 90), particle.transform.localEulerAngles);
     }
 
-    [Fact] // B7
+    [Fact]
     public void JoystickFollowsTheLeftThumbWithinItsRadius()
     {
         GameObject camera = new GameObject("UI Camera");
@@ -338,7 +338,7 @@ public class BattleTests : GameTest
         Assert.Equal(Vector3.zero, stick.FiexdMovePosiNorm);
     }
 
-    [Fact] // B8
+    [Fact]
     public void StageClearSavesProgressThenDealsTheCards()
     {
         SaveManager.getInstance().relive = 300;
@@ -398,7 +398,7 @@ public class BattleTests : GameTest
         Assert.True(passLevel.FanPaiGa.activeSelf);
     }
 
-    [Fact] // B8
+    [Fact]
     public void CountdownTurnsTheDefaultCard()
     {
         BuildLevel();
@@ -414,7 +414,7 @@ public class BattleTests : GameTest
         Assert.True(passLevel.ReturnTownGa.activeSelf);
     }
 
-    [Fact] // B8: replaying an older chapter's stage leaves the saved stage number alone
+    [Fact]
     public void ReplayingAnOlderChapterKeepsTheStageNumber()
     {
         PlayerPrefs.SetInt("PassBigLevel", 2);
@@ -444,7 +444,7 @@ public class BattleTests : GameTest
         return BattleScene.Build();
     }
 
-    [Fact] // B9
+    [Fact]
     public void BattleCreatesTheStageChosenOnTheMap()
     {
         BattleScene.AddEnemyArt();
@@ -480,7 +480,7 @@ public class BattleTests : GameTest
         Assert.Equal("X1", battle.BossBar.HPLabel.text);
     }
 
-    [Fact] // B9
+    [Fact]
     public void ReturnToTownFindsTheSameHero()
     {
         BattleScene.AddEnemyArt();

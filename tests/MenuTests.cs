@@ -60,7 +60,7 @@ public class MenuTests : GameTest
         menu.ButtonUp(new GameObject(button));
     }
 
-    [Fact] // M1, L1
+    [Fact]
     public void NewGameResetsAndLoadsCharacterSelectThroughLoading()
     {
         SaveManager.getInstance().relive = 700;
@@ -87,7 +87,7 @@ public class MenuTests : GameTest
         Assert.Equal(0, spinner.transform.localEulerAngles.z);
     }
 
-    [Fact] // M2
+    [Fact]
     public void ContinueLoadsTheSavedGame()
     {
         SaveManager save = SaveManager.getInstance();
@@ -107,7 +107,7 @@ public class MenuTests : GameTest
         Assert.Equal("Level1", Application.loadedLevelName);
     }
 
-    [Fact] // M3
+    [Fact]
     public void RankListShowsTheSevenBestScoresAndClears()
     {
         foreach (int score in new[] { 30, 90, 10, 70, 50, 80, 20, 60, 40 })
@@ -131,7 +131,7 @@ public class MenuTests : GameTest
         Assert.Equal(0, menu.Layer);
     }
 
-    [Fact] // M4
+    [Fact]
     public void HelpOpensAndCloses()
     {
         BuildMenu();
@@ -145,7 +145,7 @@ public class MenuTests : GameTest
         Assert.Equal(0, menu.Layer);
     }
 
-    [Fact] // M5
+    [Fact]
     public void MusicFollowsThePhoneAndTheButton()
     {
         BuildMenu();
@@ -171,7 +171,7 @@ public class MenuTests : GameTest
         Assert.True(source.isPlaying);
     }
 
-    [Fact] // M6
+    [Fact]
     public void RechargeShopPagesAndBillsThroughTheSdk()
     {
         SaveManager.getInstance().relive = 50;
@@ -208,7 +208,7 @@ public class MenuTests : GameTest
         Assert.Equal("购买金币:150", menu.shop_relive.text);
     }
 
-    [Fact] // M7
+    [Fact]
     public void DialogsAskCancelSaveAndExitAndCoverTheMenu()
     {
         BuildMenu();

@@ -19,7 +19,7 @@ public class TownTests : GameTest
         Restart();
     }
 
-    [Fact] // T1
+    [Fact]
     public void HeroLoadsAndFollowsItsMessages()
     {
         PlayerPrefs.SetInt("CharacterLevel", 3);
@@ -60,7 +60,7 @@ public class TownTests : GameTest
         Assert.Equal("Yes", PlayerPrefs.GetString("Skill3"));
     }
 
-    [Fact] // T2
+    [Fact]
     public void PanelShowsTheHerosStats()
     {
         TownScene town = TownScene.Build();
@@ -84,7 +84,7 @@ public class TownTests : GameTest
         Assert.Equal(0.15f, p.ExpBar.value, 3);
     }
 
-    [Fact] // T3
+    [Fact]
     public void AppearanceWrapsSavesTheTypeAndArmsTheSpawnedHero()
     {
         GameObject character = TownScene.StartCharacter();
@@ -130,7 +130,7 @@ public class TownTests : GameTest
         Assert.Equal("Weapon6", Child(auto.WeaponPosi.gameObject, 0).name);
     }
 
-    [Fact] // T4
+    [Fact]
     public void EveryItemOfTheTableGetsNamePriceAndStats()
     {
         string[] words = { "", "上装", "下装", "鞋子", "护腕", "项链" };
@@ -193,7 +193,7 @@ public class TownTests : GameTest
         Assert.Contains("固定属性---力量:", log.ToString());
     }
 
-    [Fact] // T5
+    [Fact]
     public void ShopStocksAndSellsGearIntoTheBag()
     {
         SetGold(5000);
@@ -240,7 +240,7 @@ public class TownTests : GameTest
         Assert.Equal(1, Child(town.Bag.WeaponGrid, 0).GetComponent<Equip>().EquipID);
     }
 
-    [Fact] // T5
+    [Fact]
     public void ShopWarnsWithoutGoldOrRoom()
     {
         SetGold(100);
@@ -263,7 +263,7 @@ public class TownTests : GameTest
         Assert.Equal(100, SaveManager.getInstance().relive);
     }
 
-    [Fact] // T6
+    [Fact]
     public void PotionsCostByLevelAndStopAtTen()
     {
         TownScene town = TownScene.Build();
@@ -292,7 +292,7 @@ public class TownTests : GameTest
         Assert.Equal("1", town.Bag.PropLa[(int)PropEnum.HPPotion].text);
     }
 
-    [Fact] // T7
+    [Fact]
     public void BagLaysOutSavedGearAndWearsWhatWasWorn()
     {
         Equip worn = NewEquip(EquipTypeEnum.Weapon, 0, EquipQualityEnum.White);
@@ -322,7 +322,7 @@ public class TownTests : GameTest
         Assert.EndsWith("下装", town.PropertyPanel.EquipName.text);
     }
 
-    [Fact] // T8
+    [Fact]
     public void WearingReplacingTakingOffAndSelling()
     {
         Equip sword = NewEquip(EquipTypeEnum.Weapon, 0, EquipQualityEnum.White);
@@ -384,7 +384,7 @@ public class TownTests : GameTest
         Assert.Equal(2, ChildCount(town.Bag.WeaponGrid));
     }
 
-    [Fact] // T9
+    [Fact]
     public void GoldLabelFlashAndMessages()
     {
         SetGold(100);
@@ -414,7 +414,7 @@ public class TownTests : GameTest
         Assert.Equal(new[] { "获得金币", "角色升至 2级" }, info.textL.lines.ToArray());
     }
 
-    [Fact] // T10
+    [Fact]
     public void MapUncoversChaptersAndStartsAStage()
     {
         PlayerPrefs.SetInt("PassBigLevel", 2);
